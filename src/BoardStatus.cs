@@ -495,6 +495,9 @@ public class BoardStatus
 			roundStepCount ++;
 			readyToUpdataCOPvP = true;
 			currentTurnPlayer = 3 - currentTurnPlayer;
+			if (GameStatus.currentGameType == GameType.LocalPVE) {
+				currentPlayingState = PlayingState.AIThinking;
+			}
 			
 			GameStatus.textBulletList.Add (new TextBullet ("平民原地不动", 
 			                                               GameStatus.getBulletTextRect (6),
