@@ -76,48 +76,59 @@ public class ExampleHost
 	
 	public void Wait(float seconds)
 	{
-		for (int i = 0; i < Mathf.RoundToInt(seconds * 10); i++)
+		int frames = Mathf.RoundToInt(seconds * 10);
+		for (int i = 0; i < frames; i++)
 		{
 			Frame(false, Input.mousePosition.x, Input.mousePosition.y);
 		}
 	}
 	
 	/// <summary>
-	/// The name of the piece on board cell (col, row), ".." for none, and "*" when highlighted.
+	/// Board cell (col, row) at [col - 1, row - 1]: the name of the piece on it, ".." for none, then
+	/// "*" when highlighted.
 	/// </summary>
-	public string Cell(int col, int row)
+	public string[,] Board()
 	{
-		string pieceName = "..";
-		string mark = "";
+		string[,] pieceNames = new string[8, 8];
+		string[,] marks = new string[8, 8];
 		foreach (Transform child in unitDisplayObject.transform)
 		{
 			// Off-board objects are parked 10 to the left.
-			if (child.localPosition.x > -3
-				&& Mathf.RoundToInt((child.localPosition.x + 2.24F) / 0.64F) + 1 == col
-				&& Mathf.RoundToInt((child.localPosition.y + 2.24F) / 0.64F) + 1 == row)
+			if (child.localPosition.x > -3)
 			{
+				int col = Mathf.RoundToInt((child.localPosition.x + 2.24F) / 0.64F);
+				int row = Mathf.RoundToInt((child.localPosition.y + 2.24F) / 0.64F);
 				if (child.gameObject.name == "*")
 				{
-					mark = "*";
+					marks[col, row] = "*";
 				}
 				else
 				{
-					pieceName = child.gameObject.name;
+					pieceNames[col, row] = child.gameObject.name;
 				}
 			}
 		}
-		return pieceName + mark;
+		string[,] cells = new string[8, 8];
+		for (int col = 0; col < 8; col++)
+		{
+			for (int row = 0; row < 8; row++)
+			{
+				cells[col, row] = (pieceNames[col, row] ?? "..") + marks[col, row];
+			}
+		}
+		return cells;
 	}
 	
 	public string ScreenText()
 	{
 		StringBuilder text = new StringBuilder();
+		string[,] cells = Board();
 		for (int row = 8; row >= 1; row--)
 		{
 			string line = row.ToString();
 			for (int col = 1; col <= 8; col++)
 			{
-				line += " " + Cell(col, row).PadRight(3);
+				line += " " + cells[col - 1, row - 1].PadRight(3);
 			}
 			text.AppendLine(line.TrimEnd());
 		}

@@ -31,7 +31,8 @@ public class GameTests
 	// Each board cell's text, row 1 first.
 	string[] Board()
 	{
-		return Enumerable.Range(0, 64).Select(i => host.Cell(i % 8 + 1, i / 8 + 1)).ToArray();
+		string[,] cells = host.Board();
+		return Enumerable.Range(0, 64).Select(i => cells[i % 8, i / 8]).ToArray();
 	}
 
 	string Highlighted()
@@ -99,8 +100,8 @@ public class GameTests
 		ClickButton("双人对战");
 		ClickCell(2, 3);
 		ClickCell(4, 4);
-		Assert.Equal("r0", host.Cell(4, 4));
-		Assert.Equal("..", host.Cell(2, 3));
+		Assert.Equal("r0", host.Board()[3, 3]);
+		Assert.Equal("..", host.Board()[1, 2]);
 		Assert.Equal(2, GameStatus.currentBoardStatus.currentTurnPlayer);
 	}
 
