@@ -117,8 +117,8 @@ public class BoardStatus
 		for (int i = 1; i <= 12; i ++) {
 			// For id 7, CeilToInt(7/6) = 2, so party 1 gets y = 3 and party 2 gets y = 7, matching
 			// the rows filled above.
-			posYList[0,i-1]		= 1+Mathf.CeilToInt((float)i / 6.0f);
-			posYList[1,i-1]		= 5+Mathf.CeilToInt((float)i / 6.0f);
+			posYList[0,i-1]		= 1+Mathf.CeilToInt(i / 6.0f);
+			posYList[1,i-1]		= 5+Mathf.CeilToInt(i / 6.0f);
 		}
 
 		roundStepCount 	= 0;
