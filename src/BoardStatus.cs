@@ -517,7 +517,6 @@ public class BoardStatus
 		// lost after it.
 		int choosedId	= idMatrix[choosedX-1,choosedY-1];
 		int eatenId		= idMatrix[targetX-1,targetY-1];
-		int eatenExp	= expMatrix[targetX-1,targetY-1];
 		int eatenLv		= lvMatrix[targetX-1,targetY-1];
 
 		roundStepCount ++;
