@@ -546,14 +546,14 @@ public class BoardStatus
 
 			// The level has already been copied to the target, so the attack text and the sound
 			// use the mover's weapon.
-			string temp = attackDesc[lvMatrix[targetX-1,targetY-1]]
+			string attackText = attackDesc[lvMatrix[targetX-1,targetY-1]]
 				.Replace ("S", partyName[currentTurnPlayer-1])
 				.Replace ("E", partyName[2-currentTurnPlayer]);
 
 			GameSound.Play (4 + lvMatrix[targetX-1,targetY-1]);
 			
-			GameStatus.textBulletList.Add (new TextBullet (temp,
-			                                               GameStatus.getBulletTextRect (temp.Length),
+			GameStatus.textBulletList.Add (new TextBullet (attackText,
+			                                               GameStatus.getBulletTextRect (attackText.Length),
 			                                               Color.black, 80.0f));
 
 			attackCount[currentTurnPlayer-1] ++;
