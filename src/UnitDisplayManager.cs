@@ -39,30 +39,30 @@ public class UnitDisplayManager : MonoBehaviour
 	{
 		// Builds 4 levels x 2 rows x 8 = 64 pieces per side; list index = level*16 + piece number,
 		// which UpdateChessDisplay relies on.
-		for (int y = 1; y <= 4; y++)
+		for (int lv = 1; lv <= 4; lv++)
 		{
-			for (int x = 1; x <= 2; x++)
+			for (int row = 1; row <= 2; row++)
 			{
 				for (int j = 1; j <= 8; j++)
 				{
 					// Each theme owns four consecutive prefab slots, one per level.
-					chessRedList.Add((GameObject)Instantiate(chessRedPrefab[(GameSlot.currentChessThemeId - 1) * 4 + y - 1], Vector3.zero, Quaternion.Euler(0, 0, 0)));
+					chessRedList.Add((GameObject)Instantiate(chessRedPrefab[(GameSlot.currentChessThemeId - 1) * 4 + lv - 1], Vector3.zero, Quaternion.Euler(0, 0, 0)));
 					chessRedList[chessRedList.Count - 1].transform.parent = transform;
 					// The -10 x offset parks pieces off-board until UpdateChessDisplay places
 					// them.
-					chessRedList[chessRedList.Count - 1].transform.localPosition = new Vector3(-2.24F + (j - 1) * 0.64F - 10, -2.24F + (x - 1) * 0.64F, 0);
+					chessRedList[chessRedList.Count - 1].transform.localPosition = new Vector3(-2.24F + (j - 1) * 0.64F - 10, -2.24F + (row - 1) * 0.64F, 0);
 				}
 			}
 		}
-		for (int y = 1; y <= 4; y++)
+		for (int lv = 1; lv <= 4; lv++)
 		{
-			for (int x = 7; x <= 8; x++)
+			for (int row = 7; row <= 8; row++)
 			{
 				for (int j = 1; j <= 8; j++)
 				{
-					chessBlackList.Add((GameObject)Instantiate(chessBlackPrefab[(GameSlot.currentChessThemeId - 1) * 4 + y - 1], Vector3.zero, Quaternion.Euler(0, 0, 0)));
+					chessBlackList.Add((GameObject)Instantiate(chessBlackPrefab[(GameSlot.currentChessThemeId - 1) * 4 + lv - 1], Vector3.zero, Quaternion.Euler(0, 0, 0)));
 					chessBlackList[chessBlackList.Count - 1].transform.parent = transform;
-					chessBlackList[chessBlackList.Count - 1].transform.localPosition = new Vector3(-2.24F + (j - 1) * 0.64F - 10, -2.24F + (x - 1) * 0.64F, 0);
+					chessBlackList[chessBlackList.Count - 1].transform.localPosition = new Vector3(-2.24F + (j - 1) * 0.64F - 10, -2.24F + (row - 1) * 0.64F, 0);
 				}
 			}
 		}
